@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace MelbeTix
+{
+	public class AccountManager
+	{
+		public AccountManager ()
+		{
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using UnityEngine;
+using System.Collections;
+using Jayrock.Json;
+using Jayrock.Json.Conversion;
+
+namespace MelbeTix
+{
+	public partial class ScoresManager
+	{
+		public ScoresManager ()
+		{
+		}
+		
+		public static WWW Save(long gameRoomId, float score, int level, string result) {
+			MuseRequest req = new MuseRequest("game/saveScore.do");
+			req.AddField("score", score);
+			req.AddField("level", level);
+			if (gameRoomId > 0)
+				req.AddField("gameRoomId", gameRoomId);
+			if (result != null && string.Empty != result)
+				req.AddField("result", result);
+			req.AddField("socialNetwork", SolraLio.SystemSetting.SocialNetwork);
+			
+			WWW val = req.Send();
+			
+			return val;
+		}
+
+		// saveScore with gameRoomid backward compatibility
+		public static WWW Save(long gameRoomId, float score, int level)
+		{    
+		    return Save(gameRoomId, score, level, string.Empty);
+		}
+
+		public static WWW Save(float score, int level)
+		{
+			return Save(0, score, level, string.Empty);
+		}
+		
+		public static WWW Update(long gamerId, int score,string result) {
+			MuseRequest req = new MuseRequest("game/updateGamer.do");
+			req.AddField("score", score.ToString());
+			req.AddField("result", result);
+			if (gamerId > 0)
+				req.AddField("gamerId", gamerId);
+			
+			WWW val = req.Send();
+			
+			return val;
+		}
+		
+		// get the top 10 scores with result
+		public static WWW GetTop10(int level) {
+			MuseRequest req = new MuseRequest("game/getTopGamer.do");
+			req.AddField("level", level);
+			req.AddField("numOfResults", 10);
+			
+			return req.Send();
+		}
+		
+		public static WWW GetGameLeaders() {
+			return GetGameLeaders("AllTime", "numeric", 25);
+		}
+		
+		public static WWW GetGameLeaders(string reportType, string levelType, int numOfResults) {
+			MuseRequest req = new MuseRequest("game/getGameLeaders.do");
+			req.AddField("gameId", SolraLio.Game.Id);
+			if (reportType == null)
+				req.AddField("reportType", "AllTime");
+			else
+				req.AddField("reportType", reportType);
+			if (levelType == null)
+				req.AddField("levelType", "numeric");
+			else
+				req.AddField("levelType", levelType);
+			req.AddField("numOfResults", numOfResults);
+
+			return req.Send();
+		}
+		
+		public static WWW GetMyTop10(int level) {
+			return GetMyBest(level, 10);
+		}
+		
+		public static WWW GetMyTopScore(int level) {
+			return GetMyBest(level, 1);
+		}
+		
+		private static WWW GetMyBest(int level, int maxResults) {
+			MuseRequest req = new MuseRequest("game/getTopGamer.do");
+			req.AddField("level", level);
+			req.AddField("numOfResults", maxResults);
+			
+			return req.Send();
+		}
+		
+		public static Gamer GetMyTopScoreHandler(MuseResponse response) {
+			ArrayList leaders = GetGamersHandler(response);
+			if (leaders != null && leaders.Count > 0 && leaders[0] != null) {
+				Gamer gamer = (Gamer) leaders[0];
+				return gamer;
+			}
+			return null;
+		}
+		
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace MelbeTix
+{
+	public class UserSetting
+	{
+		
+		private CommonLanguage language;
+		
+		public UserSetting ()
+		{
+		}
+
+		public CommonLanguage Language {
+			get {
+				if (System.Enum.IsDefined(typeof(CommonLanguage), language))
+					return language;
+				return default(CommonLanguage);
+			}
+			set {
+				language = value;
+			}
+		}
+
+	}
+}
