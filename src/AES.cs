@@ -48,7 +48,7 @@ namespace MelbeTix
 		
 				byte[] plainBytes = new byte[cipherBytes.Length];
 		
-				int decryptedCount = cryptoStream.Read (plainBytes, 0, plainBytes.Length);
+				int decryptedCount = cryptoStream.ReadAtLeast (plainBytes, plainBytes.Length, false);
 		
 				memoryStream.Close();
 				cryptoStream.Close();

@@ -37,6 +37,10 @@ namespace MelbeTix
 			AddField(key, value.ToString());
 		}
 
+		public void AddField(string key, long value) {
+			AddField(key, value.ToString());
+		}
+
 		public void Accumulate(string key, string value) {
 			
 			string val = string.Empty;
@@ -71,6 +75,13 @@ namespace MelbeTix
 			return result;
 		}
 		
+		private WWWForm getForm() {
+			WWWForm form = new WWWForm();
+			foreach (DictionaryEntry parameter in parameters)
+				form.AddField((string) parameter.Key, System.Convert.ToString(parameter.Value));
+			return form;
+		}
+
 		public WWW Send() {
 			return new WWW(SolraLio.BasePath + url, getForm());
 		}

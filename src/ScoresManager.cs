@@ -94,6 +94,12 @@ namespace MelbeTix
 			return req.Send();
 		}
 		
+		public static ArrayList GetGamersHandler(MuseResponse response) {
+			if (response == null || !response.Success)
+				return null;
+			return new ArrayList((Gamer[]) JsonConvert.Import(typeof(Gamer[]), response.Result));
+		}
+		
 		public static Gamer GetMyTopScoreHandler(MuseResponse response) {
 			ArrayList leaders = GetGamersHandler(response);
 			if (leaders != null && leaders.Count > 0 && leaders[0] != null) {

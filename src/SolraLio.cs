@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Threading;
 using System.Globalization;
+using Jayrock.Json.Conversion;
 
 namespace MelbeTix
 {
@@ -145,6 +146,27 @@ namespace MelbeTix
 			return req.Send();
 		}
 		
+		public static bool InitializeHandler(MuseResponse response) {
+			if (response == null || !response.Success)
+				return false;
+			IDictionary result = response.getResultAsDictionary();
+			if (result["game"] != null)
+				game = (Game) JsonConvert.Import(typeof(Game), result["game"].ToString());
+			if (result["systemSetting"] != null)
+				systemSetting = (SystemSetting) JsonConvert.Import(typeof(SystemSetting), result["systemSetting"].ToString());
+			if (result["userSetting"] != null)
+				userSetting = (UserSetting) JsonConvert.Import(typeof(UserSetting), result["userSetting"].ToString());
+			if (result["user"] != null) {
+				user = (MuseUser) JsonConvert.Import(typeof(MuseUser), result["user"].ToString());
+				if (saveSession) {
+					PlayerPrefs.SetString(MUSEUSER_ID, user.Id.ToString());
+					PlayerPrefs.SetString(MUSEUSER_SECRET, user.Secret);
+					PlayerPrefs.SetString(SAVED_GAME_INFO, AES.Encrypt(response.Result));
+				}
+			}
+			return true;
+		}
+		
 		public static bool LoginHandler(MuseResponse response) {
 			return InitializeHandler(response);
 		}
@@ -251,6 +273,12 @@ namespace MelbeTix
 				return req.Send();
 			}
 			return null;
+		}
+		
+		public static ArrayList GetFriendsHandler(MuseResponse response) {
+			if (response == null || !response.Success)
+				return null;
+			return new ArrayList((MuseUser[]) JsonConvert.Import(typeof(MuseUser[]), response.Result));
 		}
 		
 		public static ArrayList GetFollowersHandler(MuseResponse response) {
