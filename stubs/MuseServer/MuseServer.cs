@@ -50,7 +50,7 @@ namespace Stubs
 
 		// The stand-in's own settings: the one game, its items and its multiplayer servers.
 		private const int GameId = 1, ChannelId = 7;
-		private static readonly string[][] Items = { new[] { "1", "Extra levels", "Ten more levels" }, new[] { "2", "Gold car", "A faster car" } };
+		private static readonly (int Id, string Name, string Description)[] Items = { (1, "Extra levels", "Ten more levels"), (2, "Gold car", "A faster car") };
 		private static readonly string[] UserActions = { "log/", "user/", "friend/", "chat/", "game/saveScore.do", "game/updateGamer.do" };
 
 		private readonly HttpListener listener = new HttpListener();
@@ -147,7 +147,8 @@ namespace Stubs
 				own.Result = form["result"];
 				return true;
 			case "game/getTopGamer.do":
-				return gamers.Where(g => g.Level == int.Parse(form["level"])).OrderByDescending(g => g.Score).Take(int.Parse(form["numOfResults"]))
+				int level = int.Parse(form["level"]);
+				return gamers.Where(g => g.Level == level).OrderByDescending(g => g.Score).Take(int.Parse(form["numOfResults"]))
 					.Select(g => new { name = users.First(u => u.Id == g.UserId).Name, score = g.Score });
 			case "game/getGameLeaders.do":
 				if (form["gameId"] != GameId.ToString())
@@ -180,7 +181,7 @@ namespace Stubs
 				string channel = "game-" + ChannelId + "-" + form["lobbyKey"];
 				if (!channels.ContainsKey(channel) || !channels[channel].Remove(long.Parse(form["userId"])))
 					throw new Refusal("404", "user " + form["userId"] + " is not in " + channel);
-				return new { channel, members = channels[channel].Count };
+				return Members(channel);
 			default:
 				throw new Refusal("404", "no action " + action);
 			}
@@ -217,13 +218,17 @@ namespace Stubs
 		}
 
 		private object GameItems() {
-			return Items.Select(item => new { id = int.Parse(item[0]), name = item[1], description = item[2], purchased = purchased.Contains(int.Parse(item[0])) });
+			return Items.Select(item => new { id = item.Id, name = item.Name, description = item.Description, purchased = purchased.Contains(item.Id) });
 		}
 
 		private object Join(string channel, long member) {
 			if (!channels.ContainsKey(channel))
 				channels[channel] = new HashSet<long>();
 			channels[channel].Add(member);
+			return Members(channel);
+		}
+
+		private object Members(string channel) {
 			return new { channel, members = channels[channel].Count };
 		}
 
