@@ -87,7 +87,7 @@ namespace MelbeTix
 		public override string ToString() {
 			string r = "id="+ id + ",name=" + name + ",title=" + title + ",url=" + webUrl + ",channelId=" + channelId
 				+ ",standaloneVersion=" + standaloneVersion + ",fullVersionPurchased=" + fullVersionPurchased + ",items=[";
-			foreach (MuseItem item in items) {
+			foreach (MuseItem item in items ?? new MuseItem[0]) {
 				r += item.Id + ":" + item.Name + ((item.Purchased) ? "-PURCHASED" : "") + ",";
 			}
 			r += "]";

@@ -90,6 +90,7 @@ namespace MelbeTix
 			MuseRequest req = new MuseRequest("game/getTopGamer.do");
 			req.AddField("level", level);
 			req.AddField("numOfResults", maxResults);
+			req.AddField("userId", SolraLio.User.Id);
 			
 			return req.Send();
 		}

@@ -15,7 +15,7 @@ namespace MelbeTix
 			get {
 				if (System.Enum.IsDefined(typeof(CommonLanguage), language))
 					return language;
-				return default(CommonLanguage);
+				return CommonLanguage.English;
 			}
 			set {
 				language = value;

@@ -148,7 +148,7 @@ namespace Stubs
 				return true;
 			case "game/getTopGamer.do":
 				int level = int.Parse(form["level"]);
-				return gamers.Where(g => g.Level == level).OrderByDescending(g => g.Score).Take(int.Parse(form["numOfResults"]))
+				return gamers.Where(g => g.Level == level && (form["userId"] == null || g.UserId.ToString() == form["userId"])).OrderByDescending(g => g.Score).Take(int.Parse(form["numOfResults"]))
 					.Select(g => new { name = users.First(u => u.Id == g.UserId).Name, score = g.Score });
 			case "game/getGameLeaders.do":
 				if (form["gameId"] != GameId.ToString())

@@ -41,7 +41,9 @@ namespace MelbeTix.Tests
 
 			ArrayList top = ScoresManager.GetGamersHandler(MuseResponse.Handle(ScoresManager.GetTop10(1)));
 			Assert.Equal(new[] { "alice 200", "bob 150", "alice 120", "alice 90" }, top.Cast<Gamer>().Select(gamer => gamer.Name + " " + gamer.Score));
-			Assert.Equal(4, ScoresManager.GetGamersHandler(MuseResponse.Handle(ScoresManager.GetMyTop10(1))).Count);
+			Assert.Equal("bob", ((Gamer) Assert.Single(ScoresManager.GetGamersHandler(MuseResponse.Handle(ScoresManager.GetMyTop10(1))))).Name);
+			Login("alice");
+			Assert.Equal(3, ScoresManager.GetGamersHandler(MuseResponse.Handle(ScoresManager.GetMyTop10(1))).Count);
 			Assert.Equal(200, ScoresManager.GetMyTopScoreHandler(MuseResponse.Handle(ScoresManager.GetMyTopScore(1))).Score);
 			Assert.Null(ScoresManager.GetMyTopScoreHandler(MuseResponse.Handle(ScoresManager.GetMyTopScore(2))));
 		}
