@@ -31,9 +31,7 @@ namespace MelbeTix
 	        memoryStream.Close();
 	        cryptoStream.Close();
 	
-	        string cipherText = Convert.ToBase64String (cipherBytes);
-	
-	        return cipherText;
+	        return Convert.ToBase64String (cipherBytes);
 	    }
 		
 		public static string Decrypt(string cipherText) {
@@ -53,9 +51,7 @@ namespace MelbeTix
 				memoryStream.Close();
 				cryptoStream.Close();
 		
-				string plainText = UTF8Encoding.UTF8.GetString (plainBytes, 0, decryptedCount);
-		
-				return plainText;
+				return UTF8Encoding.UTF8.GetString (plainBytes, 0, decryptedCount);
 			} catch (Exception) {
 				Debug.LogWarning("Failed to decrypt");
 				return null;

@@ -13,12 +13,11 @@ namespace MelbeTix
 		}
 				
 		public static WWW JoinGameChat(int lobbyKey) {
-			int lk = lobbyKey;
-			if (lk < 1)
-				lk = 0;
+			if (lobbyKey < 1)
+				lobbyKey = 0;
 			
 			MuseRequest req = new MuseRequest("chat/joinGameChat.do");
-			req.AddField("lobbyKey", lk);
+			req.AddField("lobbyKey", lobbyKey);
 			req.AddField("channelId", SolraLio.Game.ChannelId);
 			req.AddField("app", SolraLio.Game.Title);
 			return req.Send();

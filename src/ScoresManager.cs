@@ -21,9 +21,7 @@ namespace MelbeTix
 				req.AddField("result", result);
 			req.AddField("socialNetwork", SolraLio.SystemSetting.SocialNetwork);
 			
-			WWW val = req.Send();
-			
-			return val;
+			return req.Send();
 		}
 
 		// saveScore with gameRoomid backward compatibility
@@ -44,9 +42,7 @@ namespace MelbeTix
 			if (gamerId > 0)
 				req.AddField("gamerId", gamerId);
 			
-			WWW val = req.Send();
-			
-			return val;
+			return req.Send();
 		}
 		
 		// get the top 10 scores with result

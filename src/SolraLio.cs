@@ -290,8 +290,7 @@ namespace MelbeTix
 			if (User != null) {
 				MuseRequest req = new MuseRequest("friend/isFriend.do");
 				req.AddField("targetUserId", targetUserId);
-				WWW rtnVal = req.Send();
-				return rtnVal;
+				return req.Send();
 			}
 			return null;
 		}
