@@ -98,10 +98,9 @@ namespace MelbeTix
 		}
 		
 		public static Gamer GetMyTopScoreHandler(MuseResponse response) {
-			ArrayList leaders = GetGamersHandler(response);
-			if (leaders != null && leaders.Count > 0 && leaders[0] != null) {
-				Gamer gamer = (Gamer) leaders[0];
-				return gamer;
+			ArrayList gamers = GetGamersHandler(response);
+			if (gamers != null && gamers.Count > 0 && gamers[0] != null) {
+				return (Gamer) gamers[0];
 			}
 			return null;
 		}
